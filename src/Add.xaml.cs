@@ -17,6 +17,7 @@ using Microsoft.Kiota.Abstractions;
 using Microsoft.Win32;
 using Wpf.Ui.Controls;
 using Group = Microsoft.Graph.Models.Group;
+using Application = System.Windows.Application;
 
 namespace Azure_AD_Group_Bulk_Add
 {
@@ -808,7 +809,7 @@ namespace Azure_AD_Group_Bulk_Add
                     // Filter users to only send to add for status == pending
                     List<deviceObject> devicesToAdd = devices.Where(d => d.statusCode == "Pending").ToList();
 
-                    App.Context.StatusText = $"Adding members to group...{i} of {devices.Count}";
+                    App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                     App.Context.StatusColour = "White";
                     do
                     {
@@ -869,7 +870,7 @@ namespace Azure_AD_Group_Bulk_Add
 
                                 i++;
                                 App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
-                                App.Context.StatusText = $"Adding members to group...{i} of {devices.Count}";
+                                App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                             }
                         }
                         catch (Exception exception)
@@ -892,7 +893,7 @@ namespace Azure_AD_Group_Bulk_Add
                             }
                             i++;
                             App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
-                            App.Context.StatusText = $"Adding members to group...{i} of {devices.Count}";
+                            App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                         }
 
                     } while (i < devicesToAdd.Count);
