@@ -116,6 +116,7 @@ namespace Azure_AD_Group_Bulk_Add
                     return;
                 }
             }
+            App.SignIn();
         }
 
         /// <summary>
