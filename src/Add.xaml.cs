@@ -177,7 +177,7 @@ namespace Azure_AD_Group_Bulk_Add
             // Get the list of members to add
             var inputText = new TextRange(AddMembersBox.ContentStart, AddMembersBox.ContentEnd).Text;
 
-            if (inputText.Length > 0 && GroupNameBox.Text.Length > 0 && AddMemberTypeCombo.SelectedIndex >= 0 && App.Context.AddIsRunning != "Yes")
+            if (inputText.Trim().Length > 0 && GroupNameBox.Text.Length > 0 && AddMemberTypeCombo.SelectedIndex >= 0 && App.Context.AddIsRunning != "Yes")
             {
                 // This is set before the first await, so a click during the run falls through both
                 // branches.
@@ -514,9 +514,17 @@ namespace Azure_AD_Group_Bulk_Add
                                         row[0]["Status"] = $"Faulted ({memberException.Error.Code})";
                                     }
                                 }
+                                catch (Exception memberException)
+                                {
+                                    var row = dataTable.Select($"ObjectId = '{member.id}'");
+                                    if (row != null)
+                                    {
+                                        row[0]["Status"] = $"Faulted ({memberException.Message})";
+                                    }
+                                }
 
                                 i++;
-                                App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                                App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
                                 App.Context.StatusText = $"Adding members to group...{i} of {usersToAdd.Count}";
                             }
                         }
@@ -528,7 +536,7 @@ namespace Azure_AD_Group_Bulk_Add
                             // rows stay Pending, so they are counted under Pending. continue in a
                             // do-while goes straight to the while test.
                             i += 20;
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
                             continue;
                         }
                         // The batch succeeded, update the list for the user reporting
@@ -540,7 +548,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 row[0]["Status"] = "Success";
                             }
                             i++;
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
                             App.Context.StatusText = $"Adding members to group...{i} of {usersToAdd.Count}";
                         }
 
@@ -868,9 +876,17 @@ namespace Azure_AD_Group_Bulk_Add
                                         row[0]["Status"] = $"Faulted ({memberException.Error.Code})";
                                     }
                                 }
+                                catch (Exception memberException)
+                                {
+                                    var row = dataTable.Select($"ObjectId = '{member.id}'");
+                                    if (row != null)
+                                    {
+                                        row[0]["Status"] = $"Faulted ({memberException.Message})";
+                                    }
+                                }
 
                                 i++;
-                                App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                                App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
                                 App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                             }
                         }
@@ -881,7 +897,7 @@ namespace Azure_AD_Group_Bulk_Add
                             // As in the user branch, the whole batch is skipped and its rows stay
                             // Pending.
                             i += 20;
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
                             continue;
                         }
                         // The batch succeeded, update the list for the user reporting
@@ -893,7 +909,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 row[0]["Status"] = "Success";
                             }
                             i++;
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
                             App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                         }
 
@@ -946,7 +962,7 @@ namespace Azure_AD_Group_Bulk_Add
                     GetAADGroupCounts();
                 }
             }
-            else if(inputText.Length > 0 && GroupNameBox.Text.Length > 0 && AddMemberTypeCombo.SelectedIndex == -1)
+            else if(inputText.Trim().Length > 0 && GroupNameBox.Text.Length > 0 && AddMemberTypeCombo.SelectedIndex == -1)
             {
                 // Only a missing member type gets a message. Empty input, no group or a run
                 // already in progress do nothing.
@@ -1068,9 +1084,13 @@ namespace Azure_AD_Group_Bulk_Add
             }
             catch (ODataError exception)
             {
-                // Only an ODataError from posting the batch is caught here. Errors reading single
-                // counts are swallowed above.
+                // Errors from posting the batch are caught here. Errors reading single counts are
+                // swallowed above.
                 Console.WriteLine($"Failed to post group counts batch request: {exception.Error.Code} ({exception.Error.Message})");
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine($"Failed to post group counts batch request: {exception.Message}");
             }
         }
 
