@@ -227,7 +227,7 @@ namespace Azure_AD_Group_Bulk_Add
                             // is sent as 'O''Brien'. '#' is encoded as %23 so it travels as part
                             // of the value instead of starting a URL fragment.
                             string cleanedMember = member.Replace("'","''").Replace("#", "%23");
-                            var uPNRequest = graphClient.Users.ToGetRequestInformation(requestConfiguration =>
+                            var userRequest = graphClient.Users.ToGetRequestInformation(requestConfiguration =>
                             {
                                 // Matching on display name, UPN or mail means one line can hit
                                 // several users. Those cases go to the duplicate branch below.
@@ -236,8 +236,7 @@ namespace Azure_AD_Group_Bulk_Add
                             });
                             // The step id pairs each name with its response and status code after
                             // the batch returns.
-                            string uPNRequestId = await batchRequestContent.AddBatchRequestStepAsync(uPNRequest);
-                            userObject.requestId = uPNRequestId;
+                            userObject.requestId = await batchRequestContent.AddBatchRequestStepAsync(userRequest);
                             batchUsers.Add(userObject);
                         }
 
@@ -324,10 +323,10 @@ namespace Azure_AD_Group_Bulk_Add
                                     if (foundUsers.FirstOrDefault().Value == HttpStatusCode.OK)
                                     {
                                         // Update the user object with the found user information
-                                        Microsoft.Graph.Models.User UPNUser = userResponse.Value.FirstOrDefault();
-                                        user.id = UPNUser.Id;
-                                        user.displayName = UPNUser.DisplayName;
-                                        user.userPrincipalName = UPNUser.UserPrincipalName;
+                                        Microsoft.Graph.Models.User returnedUser = userResponse.Value.FirstOrDefault();
+                                        user.id = returnedUser.Id;
+                                        user.displayName = returnedUser.DisplayName;
+                                        user.userPrincipalName = returnedUser.UserPrincipalName;
                                         user.statusCode = foundUsers.FirstOrDefault().Value.ToString();
                                     }
                                     else
@@ -637,8 +636,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 requestConfiguration.QueryParameters.Filter = $"displayName eq '{cleanedMember}'";
                                 requestConfiguration.QueryParameters.Select = new string[] { "id", "displayName", "deviceId", "operatingSystem" };
                             });
-                            string uPNRequestId = await batchRequestContent.AddBatchRequestStepAsync(deviceRequest);
-                            deviceObject.requestId = uPNRequestId;
+                            deviceObject.requestId = await batchRequestContent.AddBatchRequestStepAsync(deviceRequest);
                             batchDevices.Add(deviceObject);
                         }
 
