@@ -216,7 +216,6 @@ namespace Azure_AD_Group_Bulk_Add
                         // 20 at a time.
                         IEnumerable<string> batch = membersToAdd.Skip(i).Take(20);
                         List<userObject> batchUsers = new List<userObject>();
-                        List<userObject> usersFromBatch = new List<userObject>();
 
                         // For each UPN in the request batch add it to the batch
                         foreach (string member in batch)
@@ -278,8 +277,7 @@ namespace Azure_AD_Group_Bulk_Add
                         // batchUsers gains expanded duplicates and loses their originals inside
                         // this loop, so the loop walks a copy. A List throws
                         // InvalidOperationException if it is changed during its own foreach.
-                        usersFromBatch = batchUsers.ToList();
-                        foreach (var user in usersFromBatch)
+                        foreach (var user in batchUsers.ToList())
                         { 
                             UserCollectionResponse userResponse = null;
                             try
@@ -392,7 +390,7 @@ namespace Azure_AD_Group_Bulk_Add
 
                             i++;
                             // The percentage of names looked up so far, e.g. 7 of 20 gives 35.
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / membersToAdd.Count) * 100;
                             App.Context.StatusText = $"Translating friendly names to object Ids...{i} of {membersToAdd.Count}";
 
                         } // End of foreach users from batch
@@ -523,7 +521,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 }
 
                                 i++;
-                                App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
+                                App.Context.ProgressBar = ((double)i / usersToAdd.Count) * 100;
                                 App.Context.StatusText = $"Adding members to group...{i} of {usersToAdd.Count}";
                             }
                         }
@@ -535,7 +533,7 @@ namespace Azure_AD_Group_Bulk_Add
                             // rows stay Pending, so they are counted under Pending. continue in a
                             // do-while goes straight to the while test.
                             i += 20;
-                            App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / usersToAdd.Count) * 100;
                             continue;
                         }
                         // The batch succeeded, update the list for the user reporting
@@ -547,7 +545,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 row[0]["Status"] = "Success";
                             }
                             i++;
-                            App.Context.ProgressBar = ((double)i / (double)usersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / usersToAdd.Count) * 100;
                             App.Context.StatusText = $"Adding members to group...{i} of {usersToAdd.Count}";
                         }
 
@@ -619,7 +617,6 @@ namespace Azure_AD_Group_Bulk_Add
                         BatchRequestContentCollection batchRequestContent = new BatchRequestContentCollection(graphClient);
                         IEnumerable<string> batch = membersToAdd.Skip(i).Take(20);
                         List<deviceObject> batchDevices = new List<deviceObject>();
-                        List<deviceObject> devicesFromBatch = new List<deviceObject>();
 
                         // For each UPN in the request batch add it to the batch
                         foreach (string member in batch)
@@ -674,8 +671,7 @@ namespace Azure_AD_Group_Bulk_Add
                         }
                         // Walks a copy for the same reason as in the user branch: batchDevices is
                         // changed inside the loop when duplicates are expanded.
-                        devicesFromBatch = batchDevices.ToList();
-                        foreach (var device in devicesFromBatch)
+                        foreach (var device in batchDevices.ToList())
                         {
                             DeviceCollectionResponse deviceResponse;
                             try
@@ -773,7 +769,7 @@ namespace Azure_AD_Group_Bulk_Add
                             }
 
                             i++;
-                            App.Context.ProgressBar = ((double)i / (double)membersToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / membersToAdd.Count) * 100;
                             App.Context.StatusText = $"Translating friendly names to object Ids...{i} of {membersToAdd.Count}";
 
                         } // End of foreach users from batch
@@ -884,7 +880,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 }
 
                                 i++;
-                                App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
+                                App.Context.ProgressBar = ((double)i / devicesToAdd.Count) * 100;
                                 App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                             }
                         }
@@ -895,7 +891,7 @@ namespace Azure_AD_Group_Bulk_Add
                             // As in the user branch, the whole batch is skipped and its rows stay
                             // Pending.
                             i += 20;
-                            App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / devicesToAdd.Count) * 100;
                             continue;
                         }
                         // The batch succeeded, update the list for the user reporting
@@ -907,7 +903,7 @@ namespace Azure_AD_Group_Bulk_Add
                                 row[0]["Status"] = "Success";
                             }
                             i++;
-                            App.Context.ProgressBar = ((double)i / (double)devicesToAdd.Count) * 100;
+                            App.Context.ProgressBar = ((double)i / devicesToAdd.Count) * 100;
                             App.Context.StatusText = $"Adding members to group...{i} of {devicesToAdd.Count}";
                         }
 
