@@ -455,7 +455,7 @@ namespace Azure_AD_Group_Bulk_Add
                         IEnumerable<userObject> batch = usersToAdd.Skip(i).Take(20);
                         List<string> members = new List<string>();
 
-                        // Create the request for the bach
+                        // Create the request for the batch
                         foreach (userObject member in batch)
                         {
                             members.Add($"https://graph.microsoft.com/v1.0/directoryObjects/{member.id}");
@@ -820,7 +820,7 @@ namespace Azure_AD_Group_Bulk_Add
                         IEnumerable<deviceObject> batch = devicesToAdd.Skip(i).Take(20);
                         List<string> members = new List<string>();
 
-                        // Create the request for the bach
+                        // Create the request for the batch
                         foreach (deviceObject member in batch)
                         {
                             members.Add($"https://graph.microsoft.com/v1.0/directoryObjects/{member.id}");
@@ -1095,7 +1095,7 @@ namespace Azure_AD_Group_Bulk_Add
             if(GroupNameBox.Text.Length > 0)
             {
                 GetAADGroupCounts();
-            };
+            }
         }
 
         private void RichTextBox_TextChanged(object sender, TextChangedEventArgs e)
@@ -1138,7 +1138,6 @@ namespace Azure_AD_Group_Bulk_Add
                 // Clear existing content and add the new paragraph
                 AddMembersBox.Blocks.Clear();
                 AddMembersBox.Blocks.Add(paragraph);
-                text = ""; // Clear the variable
             }
             catch (Exception ex)
             {
